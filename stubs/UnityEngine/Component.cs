@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public string tag => gameObject.tag;
-
         public bool CompareTag(string tag)
         {
             return gameObject.CompareTag(tag);
