@@ -70,7 +70,7 @@ namespace UnityEngine
             {
                 foreach (Routine routine in behaviour.routines.Where(r => r.Ready).ToList())
                 {
-                    if (!behaviour.destroyed && routine.Advance()) behaviour.routines.Remove(routine);
+                    if (routine.Advance()) behaviour.routines.Remove(routine);
                 }
             }
 
