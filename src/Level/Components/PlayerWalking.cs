@@ -53,9 +53,9 @@ namespace Game.Level.Components
       // PlayerUpgrades is not required here, so walking without it uses the base speed.
       if (_upgrades == null) return speed;
 
-      var range = _upgrades.GetUpgradeLevel(UpgradeType.WalkingSpeed);
+      var level = _upgrades.GetUpgradeLevel(UpgradeType.WalkingSpeed);
       // speed * multiplier^level: level 2 at 1.2 gives 1.44x.
-      return (float) (speed * System.Math.Pow(multiplier, range));
+      return (float) (speed * System.Math.Pow(multiplier, level));
     }
   }
 }
