@@ -35,8 +35,7 @@ namespace Game.Level.Components
       var defense = GetDefense();
       // Each Defense level removes defenseUpgrade of the damage. Level 2 at 0.2 gives 20 * 0.6 =
       // 12, and the cast truncates.
-      var reducedDamage = 1 - defense;
-      var actual = (int) (damage * reducedDamage);
+      var actual = (int) (damage * (1 - defense));
       
       _health.Decrement(actual);
       // Invincibility starts even when the truncated damage is 0.
