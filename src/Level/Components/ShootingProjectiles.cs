@@ -25,7 +25,7 @@ namespace Game.Level.Components
         var angle = (float) i / directions.Length * 360;
         var rotation = Quaternion.Euler(0, 0, angle);
 
-        var newVelocity = rotation * (Vector3) velocity;
+        var newVelocity = rotation * velocity;
         // Keeps the prefab's own rotation and turns local up toward the flight direction.
         var newRotation = prefab.transform.rotation *
                           Quaternion.LookRotation(Vector3.forward,
